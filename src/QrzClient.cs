@@ -254,8 +254,8 @@ namespace DV4MF2
                                     }
                                     Thread.Sleep(10);
                                 }
-                                newpic = true;
                                 savePIC(piccall, this.buf, buflen);
+                                newpic = true; // only once the cache file that getPic reads is written
                             }
                         }
                     }
