@@ -118,8 +118,10 @@ namespace DV4MF2
                                     c = (c + 1) % scr.Length;
                                 }
                             }
-                            // The Bitmap is built on ms2, which is disposed when this block ends.
-                            return new Bitmap(ms2);
+                            // read from the start of ms2, and copied, as ms2 is disposed when
+                            // this block ends
+                            ms2.Position = 0;
+                            using (Bitmap bm = new Bitmap(ms2)) return new Bitmap(bm);
                         }
                     }
                 }
@@ -130,7 +132,7 @@ namespace DV4MF2
         /// The image is re-encoded to JPEG before it is scrambled, so every cache file holds a JPEG
         /// whatever format was downloaded.
         /// </summary>
-        private void savePIC(string piccall, byte[] buf, int buflen)
+        private bool savePIC(string piccall, byte[] buf, int buflen)
         {
             try
             {
@@ -157,16 +159,16 @@ namespace DV4MF2
                                     }
                                 }
                                 File.WriteAllBytes(makePicFn(piccall), ms3.ToArray());
+                                return true;
                             }
                         }
                     }
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                // An exception's text is stored in call, and the worker loop resets call to " "
-                // straight after this returns.
-                call = ex.ToString();
+                // data that is no picture, or a cache file that can't be written
+                return false;
             }
         }
 		
@@ -178,8 +180,10 @@ namespace DV4MF2
                 // and are never queried.
                 if (call.Length > 2)
                 {
+                    string c = call;
                     nopic = !getQrzComData();
-                    call = " ";
+                    // a call that showCall set during the lookup stays for the next round
+                    Interlocked.CompareExchange(ref call, " ", c);
                 }
                 Thread.Sleep(1000);
             }
@@ -188,11 +192,12 @@ namespace DV4MF2
         {
             bool ok = true;
             string h = "";
-            // The call is taken from the field as it stands when the lookup starts. showCall can
-            // overwrite it at any time from another thread.
-            string url = "http://www.qrz.com/db/" + call;
+            // The call is read once when the lookup starts, as showCall can overwrite it at any
+            // time from another thread, and the photo is cached under that call.
+            string c = call;
+            string url = "http://www.qrz.com/db/" + c;
 
-            piccall = call;
+            piccall = c;
 
             HttpWebRequest myReq = (HttpWebRequest)WebRequest.Create(url);
             myReq.Timeout = 5000;
@@ -203,12 +208,11 @@ namespace DV4MF2
                     using (Stream rs = myResp.GetResponseStream())
                     {
                         byte[] buf = new byte[5000];
-                        while (rs.Read(buf, 0, buf.Length) > 0)
+                        int r;
+                        while ((r = rs.Read(buf, 0, buf.Length)) > 0)
                         {
-                            // The whole 5000-byte buffer is appended on every read, whatever the
-                            // read count was. Leftover bytes from earlier reads can therefore end
-                            // up in h.
-                            h += MGTools.ByteArrayToString(buf);
+                            // only the bytes that this read gave
+                            h += MGTools.ByteArrayToString(buf.Take(r).ToArray());
                             Thread.Sleep(10);
                         }
                     }
@@ -240,7 +244,7 @@ namespace DV4MF2
                                 byte[] buf = new byte[1000];
                                 buflen = 0;
                                 int r;
-                                while ((r = rs.Read(buf, 0, buf.Length)) > 0)
+                                while (buflen < this.buf.Length && (r = rs.Read(buf, 0, buf.Length)) > 0)
                                 {
                                     // Returning here skips savePIC, so a download stopped at
                                     // shutdown never leaves a partial cache file.
@@ -248,14 +252,14 @@ namespace DV4MF2
                                     for (int i = 0; i < r; i++)
                                     {
                                         this.buf[buflen++] = buf[i];
-                                        // The break only leaves the inner loop. Data beyond one
-                                        // megabyte is not handled.
+                                        // Data beyond one megabyte is not read: the break leaves
+                                        // this loop and the outer loop stops.
                                         if (!(buflen < this.buf.Length)) break;
                                     }
                                     Thread.Sleep(10);
                                 }
-                                savePIC(piccall, this.buf, buflen);
-                                newpic = true; // only once the cache file that getPic reads is written
+                                ok = savePIC(c, this.buf, buflen);
+                                if (ok) newpic = true; // only once the cache file that getPic reads is written
                             }
                         }
                     }

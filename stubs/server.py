@@ -1,13 +1,14 @@
 #!/usr/bin/env python3
 # Stand-in for the two servers that can't be had here, on 127.0.0.1 only:
 # - the reference list server: GET /lists/NAME serves stubs/lists/NAME;
-# - www.qrz.com: GET /db/CALL answers a page whose og:image tag names the picture
+# - www.qrz.com: GET /db/CALL answers a page, in two pieces, whose og:image tag names the picture
 #   stubs/pics/CALL.png, or a page without that tag where there is none, and serves
 #   the picture at /pics/CALL.png.
 # It answers requests sent to it as an HTTP proxy too (the request line holds the whole URL).
 # Usage: python3 stubs/server.py [port]   (default 8099)
 import os
 import sys
+import time
 from http.server import BaseHTTPRequestHandler, ThreadingHTTPServer
 from urllib.parse import urlsplit
 
@@ -43,6 +44,11 @@ class Handler(BaseHTTPRequestHandler):
         self.send_header("Content-Type", kind)
         self.send_header("Content-Length", str(len(body)))
         self.end_headers()
+        if kind == "text/html":
+            # a page goes out in two pieces, as from far away, and is read in two parts
+            self.wfile.write(body[:len(body) // 2])
+            time.sleep(0.2)
+            body = body[len(body) // 2:]
         self.wfile.write(body)
 
 

@@ -143,7 +143,9 @@ namespace DV4MF2.Tests
             if (Directory.Exists(cache)) Directory.Delete(cache, true);
             WithQrz(standin, qrz =>
             {
-                qrz.showCall("<dl1abc>");
+                qrz.showCall("DL9ZZZ");
+                Until(() => qrz.piccall == "DL9ZZZ");
+                qrz.showCall("<dl1abc>"); // while DL9ZZZ is still looked up
                 Until(() => qrz.newpic);
                 Assert.Equal("DL1ABC", qrz.piccall);
                 using (Bitmap b = qrz.getPic()) Assert.Equal(32, b.Width);
