@@ -499,10 +499,9 @@ namespace DV4MF2
                     {
                         temp = t;
                         strings2 = temp.Split(delimiterChars2);
-                        // Any line with more than one piece must have at least five, because
-                        // indexes 3 and 4 are read. A shorter line throws, ends parsing for the
-                        // whole list, and leaves xtgresult at 2 with no cache written.
-                        if (strings2.Length > 1)
+                        // Only lines with at least five pieces are read, because indexes 3 and 4
+                        // are used; shorter ones are skipped.
+                        if (strings2.Length > 4)
                         {
                             string nummer = strings2[0];
                             // The header line starts with "zone" and is skipped.
@@ -569,9 +568,12 @@ namespace DV4MF2
 
         private bool LoadList(List<unilist> list, string fn)
         {
+            StreamReader sr = null;
             try
             {
-                StreamReader sr = new StreamReader(fn);
+                // The cached entries replace what a failed download left in the list.
+                list.Clear();
+                sr = new StreamReader(fn);
                 // A missing or unreadable file, or a count line that is not a number, lands in the
                 // catch and returns false. Entries read before an error stay in the list.
                 int cnt = Convert.ToInt32(sr.ReadLine());
@@ -585,26 +587,26 @@ namespace DV4MF2
                 return true;
             }
             catch { }
+            if (sr != null) sr.Close(); // not left open after an error
             return false;
         }
 
         // loads lists from chache
         public bool LoadCacheLists()
         {
-            // Only lists whose download did not succeed are loaded from cache. Each load
-            // overwrites reslt, so the return value reflects only the last cache load attempted,
-            // and it is true when every download succeeded.
+            // Only lists whose download did not succeed are loaded from cache. The result is true
+            // when every one of those loads succeeded, and when every download succeeded.
             bool reslt = true;
 
-            if (dmrresult != 1) reslt =LoadList(dmrreflist, Application.UserAppDataPath + "/DV4MF2_dmr.dat");
-            if (userresult != 1) reslt = LoadList(userlist, Application.UserAppDataPath + "/DV4MF2_usr.dat");
-            if (masterresult != 1) reslt = LoadList(masterlist, Application.UserAppDataPath + "/DV4MF2_master.dat");
-            if (bmresult != 1) reslt = LoadList(bmreflist, Application.UserAppDataPath + "/DV4MF2_bm.dat");
-            if (bmasterresult != 1) reslt = LoadList(bmasterlist, Application.UserAppDataPath + "/DV4MF2_bmaster.dat");
-            if (dcsresult != 1) reslt = LoadList(dcsreflist, Application.UserAppDataPath + "/DV4MF2_dcs.dat");
-            if (fcsresult != 1) reslt = LoadList(fcsreflist, Application.UserAppDataPath + "/DV4MF2_fcs.dat");
-            if (pcsresult != 1) reslt = LoadList(pcsreflist, Application.UserAppDataPath + "/DV4MF2_pcs.dat");
-            if (xtgresult != 1) reslt = LoadList(xtglist, Application.UserAppDataPath + "/DV4MF2_xtg.dat");
+            if (dmrresult != 1) reslt &= LoadList(dmrreflist, Application.UserAppDataPath + "/DV4MF2_dmr.dat");
+            if (userresult != 1) reslt &= LoadList(userlist, Application.UserAppDataPath + "/DV4MF2_usr.dat");
+            if (masterresult != 1) reslt &= LoadList(masterlist, Application.UserAppDataPath + "/DV4MF2_master.dat");
+            if (bmresult != 1) reslt &= LoadList(bmreflist, Application.UserAppDataPath + "/DV4MF2_bm.dat");
+            if (bmasterresult != 1) reslt &= LoadList(bmasterlist, Application.UserAppDataPath + "/DV4MF2_bmaster.dat");
+            if (dcsresult != 1) reslt &= LoadList(dcsreflist, Application.UserAppDataPath + "/DV4MF2_dcs.dat");
+            if (fcsresult != 1) reslt &= LoadList(fcsreflist, Application.UserAppDataPath + "/DV4MF2_fcs.dat");
+            if (pcsresult != 1) reslt &= LoadList(pcsreflist, Application.UserAppDataPath + "/DV4MF2_pcs.dat");
+            if (xtgresult != 1) reslt &= LoadList(xtglist, Application.UserAppDataPath + "/DV4MF2_xtg.dat");
             
             return reslt;
         }
@@ -658,11 +660,10 @@ namespace DV4MF2
                 {
                     int i = s2.IndexOf('#');
                     if (i < 0) break;
-                    // An id runs from '#' up to the next space, newline, carriage return or NUL.
-                    // An id at the very end of the string has no terminator, so the loop stops and
-                    // that id is left without a callsign.
+                    // An id runs from '#' up to the next space, newline, carriage return or NUL,
+                    // or to the end of the string.
                     int i2 = s2.IndexOfAny(new char[] { ' ', '\n', '\r', '\0' }, i);
-                    if (i2 < 0) break;
+                    if (i2 < 0) i2 = s2.Length;
                     ret = ret + s2.Substring(0, i2);
                     // Skips the '#' before the lookup. For example, "#1234 hi" becomes "#1234/CALL
                     // hi" when 1234 maps to CALL, and stays unchanged when it does not.
