@@ -132,7 +132,6 @@ namespace DV4MF2
                     string result = e.Result;
                     char[] delimiterChars1 = { '\n', '\r' };
                     string[] strings1;
-                    string temp;
                     char[] delimiterChars2 = { '@' };
                     string[] strings2;
 
@@ -143,8 +142,7 @@ namespace DV4MF2
 
                     foreach (string t in strings1) 
                     {
-                        temp = t;
-                        strings2 = temp.Split(delimiterChars2);
+                        strings2 = t.Split(delimiterChars2);
                         // Only lines with exactly four '@'-separated pieces are accepted. Headers,
                         // blank lines and malformed lines are ignored.
                         if (strings2.Length == 4)
@@ -185,7 +183,6 @@ namespace DV4MF2
                     string result = e.Result;
                     char[] delimiterChars1 = { ' ', '\n' };
                     string[] strings1;
-                    string temp;
                     char[] delimiterChars2 = { '@' };
                     string[] strings2;
 
@@ -196,8 +193,7 @@ namespace DV4MF2
 
                     foreach (string t in strings1) 
                     {
-                        temp = t;
-                        strings2 = temp.Split(delimiterChars2);
+                        strings2 = t.Split(delimiterChars2);
                         if (strings2.Length > 3) userlist.Add(new unilist(strings2[0], strings2[1], strings2[3], " ", ""));
                     }
                     SaveList(userlist, Application.UserAppDataPath + "/DV4MF2_usr.dat");
@@ -223,7 +219,6 @@ namespace DV4MF2
                     string result = e.Result;
                     char[] delimiterChars1 = { ' ', '\n' };
                     string[] strings1;
-                    string temp;
                     char[] delimiterChars2 = { '@' };
                     string[] strings2;
                     
@@ -231,8 +226,7 @@ namespace DV4MF2
 
                     foreach (string t in strings1) 
                     {
-                        temp = t;
-                        strings2 = temp.Split(delimiterChars2);
+                        strings2 = t.Split(delimiterChars2);
                         // A master line must have exactly three '@' pieces. The first piece is the
                         // network address and the second is the display name.
                         if (strings2.Length == 3)
@@ -264,7 +258,6 @@ namespace DV4MF2
                     string result = e.Result;
                     char[] delimiterChars1 = { '\n', '\r' };
                     string[] strings1;
-                    string temp;
                     char[] delimiterChars2 = { '@' };
                     string[] strings2;
 
@@ -272,8 +265,7 @@ namespace DV4MF2
 
                     foreach (string t in strings1)
                     {
-                        temp = t;
-                        strings2 = temp.Split(delimiterChars2);
+                        strings2 = t.Split(delimiterChars2);
                         if (strings2.Length == 4)
                         {
                             string id = strings2[0];
@@ -306,7 +298,6 @@ namespace DV4MF2
                     string result = e.Result;
                     char[] delimiterChars1 = { ' ', '\n' };
                     string[] strings1;
-                    string temp;
                     char[] delimiterChars2 = { '@' };
                     string[] strings2;
 
@@ -314,8 +305,7 @@ namespace DV4MF2
 
                     foreach (string t in strings1)
                     {
-                        temp = t;
-                        strings2 = temp.Split(delimiterChars2);
+                        strings2 = t.Split(delimiterChars2);
                         if (strings2.Length == 3)
                         {
                             string masternet = strings2[0];
@@ -345,7 +335,6 @@ namespace DV4MF2
                     string result = e.Result;
                     char[] delimiterChars1 = { '\n', '\r' };
                     string[] strings1;
-                    string temp;
                     char[] delimiterChars2 = { ';', '"' };
                     string[] strings2;
 
@@ -353,8 +342,7 @@ namespace DV4MF2
 
                     foreach (string t in strings1)
                     {
-                        temp = t;
-                        strings2 = temp.Split(delimiterChars2);
+                        strings2 = t.Split(delimiterChars2);
                         // Splitting on both ';' and '"' also breaks at the quotes around each
                         // field, which adds empty pieces. A valid row therefore has exactly 12
                         // pieces, with the name at index 1, the port-like value at index 4 and the
@@ -396,7 +384,6 @@ namespace DV4MF2
                     string result = e.Result;
                     char[] delimiterChars1 = { (char)10, (char)13 };
                     string[] strings1;
-                    string temp;
                     // These are the same separators as in the DCS callback, ';' and '"', written
                     // as character codes.
                     char[] delimiterChars2 = { (char)59, (char)34 }; // ';' '"'
@@ -406,8 +393,7 @@ namespace DV4MF2
 
                     foreach (string t in strings1)
                     {
-                        temp = t;
-                        strings2 = temp.Split(delimiterChars2);
+                        strings2 = t.Split(delimiterChars2);
                         if (strings2.Length == 12)
                         {
                             string namen = strings2[1];
@@ -442,7 +428,6 @@ namespace DV4MF2
                     string result = e.Result;
                     char[] delimiterChars1 = { (char)10, (char)13 };
                     string[] strings1;
-                    string temp;
                     char[] delimiterChars2 = { (char)59, (char)34 }; // ';' '"'
                     string[] strings2;
 
@@ -450,8 +435,7 @@ namespace DV4MF2
 
                     foreach (string t in strings1)
                     {
-                        temp = t;
-                        strings2 = temp.Split(delimiterChars2);
+                        strings2 = t.Split(delimiterChars2);
                         if (strings2.Length == 12)
                         {
                             string namen = strings2[1];
@@ -485,7 +469,6 @@ namespace DV4MF2
                 {
                     string result = e.Result;
                     char[] delimiterChars1 = { '\n', '\r' };
-                    string temp;
                     char[] delimiterChars2 = { ';', ' ', '"' };
                     string[] strings2;
                     // The file name is relative, so its presence is checked in the process's
@@ -497,8 +480,7 @@ namespace DV4MF2
 
                     foreach (string t in strings1)
                     {
-                        temp = t;
-                        strings2 = temp.Split(delimiterChars2);
+                        strings2 = t.Split(delimiterChars2);
                         // Only lines with at least five pieces are read, because indexes 3 and 4
                         // are used; shorter ones are skipped.
                         if (strings2.Length > 4)
