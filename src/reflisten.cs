@@ -382,11 +382,9 @@ namespace DV4MF2
                 try
                 {
                     string result = e.Result;
-                    char[] delimiterChars1 = { (char)10, (char)13 };
+                    char[] delimiterChars1 = { '\n', '\r' };
                     string[] strings1;
-                    // These are the same separators as in the DCS callback, ';' and '"', written
-                    // as character codes.
-                    char[] delimiterChars2 = { (char)59, (char)34 }; // ';' '"'
+                    char[] delimiterChars2 = { ';', '"' };
                     string[] strings2;
 
                     strings1 = result.Split(delimiterChars1);
@@ -426,9 +424,9 @@ namespace DV4MF2
                 try
                 {
                     string result = e.Result;
-                    char[] delimiterChars1 = { (char)10, (char)13 };
+                    char[] delimiterChars1 = { '\n', '\r' };
                     string[] strings1;
-                    char[] delimiterChars2 = { (char)59, (char)34 }; // ';' '"'
+                    char[] delimiterChars2 = { ';', '"' };
                     string[] strings2;
 
                     strings1 = result.Split(delimiterChars1);
@@ -501,7 +499,7 @@ namespace DV4MF2
                                     // download is treated as failed.
                                     var ss = tgname.Substring(tgname.IndexOf(":"), tgname.Length - tgname.IndexOf(":"));
                                     Version vistvers = new Version(ss.Replace(":", ""));
-                                    Version pistvers = new Version(System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString());
+                                    Version pistvers = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version;
                                     // A higher published version asks the user to update. A lower
                                     // published version means this build is newer than the
                                     // official one, and it gets a separate warning. Equal versions
