@@ -498,19 +498,19 @@ namespace DV4MF2
                                     // a ':' makes IndexOf return -1, Substring throws, and the
                                     // download is treated as failed.
                                     var ss = tgname.Substring(tgname.IndexOf(":"), tgname.Length - tgname.IndexOf(":"));
-                                    Version vistvers = new Version(ss.Replace(":", ""));
-                                    Version pistvers = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version;
+                                    Version publishedversion = new Version(ss.Replace(":", ""));
+                                    Version programversion = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version;
                                     // A higher published version asks the user to update. A lower
                                     // published version means this build is newer than the
                                     // official one, and it gets a separate warning. Equal versions
                                     // show nothing.
-                                    if (vistvers.CompareTo(pistvers) > 0) MessageBox.Show("New Controlpanel version V" + vistvers + " available!\r\n"
+                                    if (publishedversion.CompareTo(programversion) > 0) MessageBox.Show("New Controlpanel version V" + publishedversion + " available!\r\n"
                                                                 + "Please update your control panel!\r\n", "DV4MF2 - " + "Info", MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                                    else if (vistvers.CompareTo(pistvers) < 0) // The published version is lower than this one
+                                    else if (publishedversion.CompareTo(programversion) < 0) // The published version is lower than this one
                                     {
                                         if (!File.Exists(notfile))
-                                            MessageBox.Show("Controlpanel version not supported!\r\n\r\n" + "Current official version: V" + vistvers + " published!" + "\r\n" +
-                                            "You are running version V" + pistvers + ".\r\n\r\n" + "Beta- and Prereleases might be unstable!", "DV4MF2 - " + "Info", MessageBoxButtons.OK,MessageBoxIcon.Warning);
+                                            MessageBox.Show("Controlpanel version not supported!\r\n\r\n" + "Current official version: V" + publishedversion + " published!" + "\r\n" +
+                                            "You are running version V" + programversion + ".\r\n\r\n" + "Beta- and Prereleases might be unstable!", "DV4MF2 - " + "Info", MessageBoxButtons.OK,MessageBoxIcon.Warning);
                                     }
                                 }
                             }
