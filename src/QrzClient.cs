@@ -113,7 +113,7 @@ namespace DV4MF2
                                 {
                                     // XOR with the same cycling key that savePIC used, so this
                                     // reverses it byte for byte.
-                                    byte b = (byte)((byte)x ^ scr[c]);
+                                    byte b = (byte)(x ^ scr[c]);
                                     ms2.WriteByte(b);
                                     c = (c + 1) % scr.Length;
                                 }
@@ -153,7 +153,7 @@ namespace DV4MF2
                                     int x = ms2.ReadByte();
                                     if (x >= 0 && x <= 255)
                                     {
-                                        byte b = (byte)((byte)x ^ scr[c]);
+                                        byte b = (byte)(x ^ scr[c]);
                                         ms3.WriteByte(b);
                                         c = (c + 1) % scr.Length;
                                     }

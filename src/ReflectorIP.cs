@@ -67,7 +67,7 @@ namespace DV4MF2
         public static string[] getREFnames()
         {
             string[] s = new string[76];
-            for (int i = 0; i < 76; i++) s[i] = "REF" + i.ToString().PadLeft(3, '0');
+            for (int i = 0; i < s.Length; i++) s[i] = "REF" + i.ToString().PadLeft(3, '0');
             return s;
         }
     }
