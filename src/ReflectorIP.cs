@@ -19,30 +19,30 @@ namespace DV4MF2
                 // The outer newlines are trimmed so that a trailing line break does not add an
                 // empty name. With CRLF files each line ends in '\r', so a line with no separator
                 // keeps it.
-                string[] buf1 = sr.ReadToEnd().Trim('\n').Split('\n');
-                string[] buf2 = new string[buf1.Length];
-                for (int i = 0; i < buf1.Length; i++)
+                string[] lines = sr.ReadToEnd().Trim('\n').Split('\n');
+                string[] names = new string[lines.Length];
+                for (int i = 0; i < lines.Length; i++)
                 {
-                    string[] buf3 = buf1[i].Split(new char[] { '\t', ' ' });
-                    buf2[i] = buf3[0];
+                    string[] words = lines[i].Split(new char[] { '\t', ' ' });
+                    names[i] = words[0];
                 }
                 sr.Close();
-                return buf2;
+                return names;
             }
             catch (FileNotFoundException)
             {
                 try
                 {
                     StreamReader sr = new StreamReader("xref.ip");
-                    string[] buf1 = sr.ReadToEnd().Trim('\n').Split('\n');
-                    string[] buf2 = new string[buf1.Length];
-                    for (int i = 0; i < buf1.Length; i++)
+                    string[] lines = sr.ReadToEnd().Trim('\n').Split('\n');
+                    string[] names = new string[lines.Length];
+                    for (int i = 0; i < lines.Length; i++)
                     {
-                        string[] buf3 = buf1[i].Split(new char[] { '\t', ' ' });
-                        buf2[i] = buf3[0];
+                        string[] words = lines[i].Split(new char[] { '\t', ' ' });
+                        names[i] = words[0];
                     }
                     sr.Close();
-                    return buf2;
+                    return names;
                 }
                 catch
                 {
